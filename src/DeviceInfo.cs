@@ -1,0 +1,6 @@
+public class DeviceInfo {
+    public string CODENAME;
+    public string INCREMENTAL;
+    public string RELEASE;
+    public int SDK;
+}
