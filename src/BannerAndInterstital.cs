@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BannerAndInterstital : MonoBehaviour
+public class BannerAndInterstital : MonoBehaviour, INetworkInformationsObserver
 {
     private static BannerAndInterstital _instance;
     public static BannerAndInterstital Instance { get; private set; }

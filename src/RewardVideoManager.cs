@@ -1,0 +1,36 @@
+/*
+ * Receives the device's answer after a rewarded video ("RewardVideoCompleted" on the object named
+ * "RewardVideoManager") and credits the coins the shop advertises for it.
+ */
+using UnityEngine;
+
+public class RewardVideoManager : MonoBehaviour
+{
+	public static RewardVideoManager Instance { get; private set; }
+
+	public const int coinsForVideo = 100;
+
+	void Awake()
+	{
+		if (Instance != null)
+		{
+			DestroyImmediate(gameObject);
+		}
+		else
+		{
+			DontDestroyOnLoad(gameObject);
+			Instance = this;
+		}
+	}
+
+	// "true" when the video was watched to the end.
+	public void RewardVideoCompleted(string result)
+	{
+		if (result != "true")
+			return;
+
+		GeneralSettings.coins += coinsForVideo;
+		PlayerPrefs.SetInt(GeneralSettings.coinsString, GeneralSettings.coins);
+		PlayerPrefs.Save();
+	}
+}
