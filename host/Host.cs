@@ -150,12 +150,14 @@ public static class Host
 		List<GameObject> leaves = children.Where(c => !HasActiveChild(c)).ToList();
 		List<string> inline = leaves.Select(c => Describe(c, cameras)).Where(s => s != null).ToList();
 		int blank = leaves.Count - inline.Count;
-		bool together = inline.Sum(s => s.Length + 2) <= 100;
+		bool together = inline.Sum(s => s.Length + 2) <= 160;
 		StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(Describe(go, cameras) ?? go.name);
 		if (together && inline.Count > 0)
 			line.Append(": ").Append(string.Join(", ", inline));
-		if (blank > 0)
+		if (blank > 5)
 			line.Append(" (+" + blank + ")");
+		else if (blank > 0)
+			line.Append(inline.Count > 0 && together ? ", " : ": ").Append(string.Join(", ", leaves.Where(c => Describe(c, cameras) == null).Select(c => c.name)));
 		output.WriteLine(line);
 		foreach (GameObject c in children)
 		{
@@ -192,7 +194,7 @@ public static class Host
 			s += " @" + TapPoint(c.transform.position, cameras);
 			blank = false;
 		}
-		if (go.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly != typeof(Text).Assembly))
+		if (go.GetComponents<MonoBehaviour>().Any(b => !(b is Text) && b.GetType().Assembly != typeof(Text).Assembly))
 			blank = false;
 		return blank ? null : s;
 	}

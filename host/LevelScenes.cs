@@ -22,7 +22,7 @@ static class LevelScenes
 
 	static Sprite Picture(string name)
 	{
-		Sprite s = ScriptableObject.CreateInstance<Sprite>();
+		Sprite s = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
 		s.name = name;
 		return s;
 	}
@@ -164,7 +164,7 @@ static class LevelScenes
 		Stage(false);
 		// Open at load so that the game waits for the ready-go, which closes itself.
 		GameObject ready = Build.Menu("HolderReady", canvas, true);
-		ready.GetComponent<Animator>().SetBool("IsOpen", true);
+		ready.AddComponent<OpenAtLoad>();
 		GameObject readyGo = Build.Obj<StartMenuAnimEvent>("ReadyGo", ready.transform).gameObject;
 		Build.Event(readyGo, "", 0.1f, "StartAnimationSound");
 		Build.Event(readyGo, "", 2f, "Hide");
@@ -257,4 +257,10 @@ static class LevelScenes
 		a.gameObject.SetActive(false);
 		return a;
 	}
+}
+
+// Stands in for HolderReady's animator controller, whose IsOpen starts true.
+class OpenAtLoad : MonoBehaviour
+{
+	void Awake() => GetComponent<Menu>().IsOpen = true;
 }

@@ -1,5 +1,6 @@
 // dotnet run --project host [-- --eea --installed PKG,... --data DIR --server URL], then commands on stdin.
 using System;
+using UnityEngine;
 
 static class Program
 {
@@ -13,6 +14,9 @@ static class Program
 				continue;
 			Console.WriteLine("> " + line.Trim());
 			Host.Command(line);
+			if (StandIn.QuitRequested)
+				break;
 		}
+		PlayerPrefs.Save(); // as Unity does when the app quits
 	}
 }

@@ -14,6 +14,13 @@ public class GameControllerLoading : MonoBehaviour
 	private static readonly string tutorialSceneString = "Tutorial";
 	private static readonly string levelSceneString = "Level";
 
+	// Read before any Start, so that the managers' Start (ads from the second app start) sees the saved progress.
+	void Awake()
+	{
+		if (Variables.firstRun)
+			LoadSavedProgress();
+	}
+
 	void Start()
 	{
 		StartCoroutine(OpenNextScene());
@@ -23,7 +30,6 @@ public class GameControllerLoading : MonoBehaviour
 	{
 		if (Variables.firstRun)
 		{
-			LoadSavedProgress();
 			SceneManager.LoadScene(menuSceneString);
 		}
 		else if (Variables.isLoadingFromGame)

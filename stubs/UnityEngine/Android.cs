@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (engine and device not available here); the device stand-in in stubs/Plugins subclasses it.
+// Stand-in for Unity's Android bridge, subclassed by the device stand-in in stubs/Plugins (engine not available here).
 using System;
 
 namespace UnityEngine

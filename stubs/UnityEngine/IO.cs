@@ -242,13 +242,13 @@ namespace UnityEngine.Networking
 	{
 		internal static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		internal static readonly List<UnityWebRequest> active = new List<UnityWebRequest>();
-		// Requests sent in an earlier frame are given time to finish (once), so each is seen done a frame after it was sent.
+		// Requests sent in an earlier frame are given up to 2 s to finish (once), so a prompt answer is seen done a frame after it was sent.
 		internal static void Settle()
 		{
 			var w = active.Where(r => !r.settled && r.sentFrame < Engine.frame).ToList();
 			if (w.Count > 0)
 			{
-				Task.WaitAll(w.Select(r => (Task)r.task).ToArray(), 30000);
+				Task.WaitAll(w.Select(r => (Task)r.task).ToArray(), 2000);
 				foreach (var r in w) r.settled = true;
 			}
 			active.RemoveAll(r => r.settled && r.task.IsCompleted);
@@ -288,10 +288,12 @@ namespace UnityEngine.Networking
 			=> new UnityWebRequest(uri, "POST") { form = formData, downloadHandler = new DownloadHandlerBuffer() };
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
-			if (task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
+			// A finished request can't be sent again; one still waiting is sent anew (its first answer dropped).
+			if (finished) throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
 			sentFrame = Engine.frame;
+			settled = false;
 			task = Task.Run(Fetch);
-			Web.active.Add(this);
+			if (!Web.active.Contains(this)) Web.active.Add(this);
 			return new UnityWebRequestAsyncOperation(this);
 		}
 		public AsyncOperation Send() => SendWebRequest();

@@ -1,4 +1,4 @@
-// Stand-in control class, not part of Unity's API (engine not available here): the host and tests register scenes and bundles, run frames, feed input and reset.
+// Stand-in for Unity's player and editor side: scenes, bundles, frames, input and reset for the host and tests (engine not available here).
 using System;
 using System.Collections.Generic;
 using System.IO;
