@@ -146,7 +146,7 @@ public static class Host
 		for (int i = 0; i < go.transform.childCount; i++)
 			if (go.transform.GetChild(i).gameObject.activeInHierarchy)
 				children.Add(go.transform.GetChild(i).gameObject);
-		// Leaf children: described inline when short, blank ones only counted.
+		// Leaf children: described inline when short; blank ones named, or counted when many.
 		List<GameObject> leaves = children.Where(c => !HasActiveChild(c)).ToList();
 		List<string> inline = leaves.Select(c => Describe(c, cameras)).Where(s => s != null).ToList();
 		int blank = leaves.Count - inline.Count;
