@@ -98,6 +98,17 @@ public static class MenuScenes
 
 		GameObject settings = Build.Menu("Settings", canvas);
 		SettingsMenu settingsMenu = settings.AddComponent<SettingsMenu>();
+		// Distinct on / off sprites for the music and sound buttons.
+		SpriteRenderer Icon(string n)
+		{
+			SpriteRenderer r = Build.Obj<SpriteRenderer>(n, settings.transform);
+			r.sprite = Sprite.Create(null, new Rect(), Vector2.zero);
+			return r;
+		}
+		settingsMenu.musicOn = Icon("musicOn");
+		settingsMenu.musicOff = Icon("musicOff");
+		settingsMenu.soundOn = Icon("soundOn");
+		settingsMenu.soundOff = Icon("soundOff");
 		SettingsCoinsSubMenu settingsCoins = settings.AddComponent<SettingsCoinsSubMenu>();
 		settingsCoins.backButton = backButton;
 		GameObject language = Build.Menu("Language", canvas);

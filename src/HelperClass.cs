@@ -18,14 +18,14 @@ public static class HelperClass
 		}
 	}
 
-	// With Thai chosen, every text in the scene gets the Thai font.
+	// With Thai chosen, every text in the scene, shown or not, gets the Thai font.
 	public static void AdjustThaiLanguageForAllTextComponents()
 	{
 		if (LanguageManager.choosenLanguage != LanguageManager.ThaiString || FontManager.Instance == null
 			|| FontManager.ThaiFonts == null || FontManager.ThaiFonts.Length == 0)
 			return;
 
-		Text[] texts = Object.FindObjectsOfType<Text>();
+		Text[] texts = Object.FindObjectsOfType<Text>(true);
 		for (int i = 0; i < texts.Length; i++)
 			texts[i].font = FontManager.ThaiFonts[0];
 	}

@@ -56,8 +56,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
 			=> Engine.Clone(original, parent, false, position, rotation);
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object
-			=> Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
+		public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
+			=> Engine.objects.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.comps.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++lastId; return o; }
 	}
 
