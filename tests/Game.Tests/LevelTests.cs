@@ -31,7 +31,7 @@ public class LevelTests
 		Harness.Start();
 		GeneralSettings.isTutorial = 1;
 		StartLevel();
-		Assert.True(Variables.startGame);
+		Assert.Equal((true, "5"), (Variables.startGame, Text("NumberOfObjects")));
 		Assert.Null(Harness.Find("HolderReady"));
 		Harness.Do("tap 140 504");
 		Assert.Equal(("1", "X1", 10000), (Text("Score"), Text("BingoMultiplier"), GeneralSettings.pointsSum));
@@ -195,7 +195,6 @@ public class LevelTests
 			shown.Add(Ads());
 			Harness.Do("call LevelMenu PlayLevel 0", "wait 3");
 		}
-		Console.WriteLine("DBG " + string.Join(" ", AndroidNativeFunctions.Calls) + "\n" + string.Join("\n", StandIn.Log.Where(l => l.Contains("nterst"))));
 		Assert.Equal(new[] { 0, 0, 1, 1, 2 }, shown);
 		Assert.Equal(new[] { "StartShowInterstitial(admob)", "StartShowInterstitial(facebook)" }, AndroidNativeFunctions.Calls.Where(c => c.StartsWith("StartShowInterstitial")));
 
@@ -225,6 +224,8 @@ public class LevelTests
 		Harness.Do("call TutorialMenu PlayFocusBtn", "wait 1", "call GameController Hint");
 		Assert.Equal((100, "-50", "2", 10000), (GeneralSettings.coins, Text("CoinsForHint"), Text("Score"), GeneralSettings.pointsSum));
 		Assert.False(Enabled("Object_2"));
+		Vector2 at = Harness.Find("CameraLeft").GetComponent<Camera>().WorldToViewportPoint(Harness.Find("Object_2").transform.position);
+		Assert.Equal(at, Harness.Find("TutorialFocusLeft").GetComponent<RectTransform>().anchorMin);
 		Harness.Do("wait 3.5", "call TutorialMenu SkipText");
 		Assert.Equal(LanguageManager.tutorialSentenceDefaultFTD, Text("FrameText"));
 		Harness.Do("call TutorialMenu PlayFocusBtn", "tap 600 400", "wait 0.5");
@@ -286,7 +287,7 @@ public class LevelTests
 		Harness.Start(null, "--server", "file:///nonexistent/");
 		GeneralSettings.isTutorial = Variables.isLevelUnlocked[2] = 1;
 		StartLevel(2);
-		Assert.Equal("Menu", StandIn.ActiveScene);
+		Assert.Equal((2, "Menu"), (GeneralSettings.currentLevel, StandIn.ActiveScene));
 		Assert.NotNull(Harness.Find("LevelMenu"));
 		Assert.Empty(StandIn.Errors);
 	}

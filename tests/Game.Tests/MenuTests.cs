@@ -5,17 +5,16 @@ using Xunit;
 
 public class MenuTests
 {
-	static GameControllerMenu Menu => Object.FindObjectOfType<GameControllerMenu>();
+	static GameControllerMenu Controller => Object.FindObjectOfType<GameControllerMenu>();
 	static bool On(string name) => Harness.Find(name) != null;
 	static int CallCount(string call) => AndroidNativeFunctions.Calls.Count(c => c == call);
 
 	// A run with the tutorial done, from the logo's start button to the level menu.
-	static StringWriter ToLevelMenu(string dir = null, params string[] options)
+	static void ToLevelMenu(string dir = null, params string[] options)
 	{
-		StringWriter w = Harness.Start(dir, options);
+		Harness.Start(dir, options);
 		GeneralSettings.isTutorial = 1;
 		Harness.Do("wait 3", "call GameControllerMenu LogoHolderStartBtn", "wait 1");
-		return w;
 	}
 
 	[Fact]
@@ -46,8 +45,8 @@ public class MenuTests
 		Harness.Start(dir);
 		Harness.Do("wait 3", "call GameControllerMenu LogoHolderStartBtn", "wait 1");
 		Assert.Equal(2, GeneralSettings.numberOfAppStarts);
-		Assert.Equal("345", Menu.coins.text);
-		Assert.Equal("Points to next star:15,000", Menu.levelsTexts.pointsToNextStars[0].text);
+		Assert.Equal("345", Controller.coins.text);
+		Assert.Equal("Points to next star:15,000", Controller.levelsTexts.pointsToNextStars[0].text);
 		Harness.Do("call LevelMenu PlayLevel 1", "wait 4");
 		Assert.Equal("Level", StandIn.ActiveScene);
 		Harness.Do("key Escape", "wait 1", "call PauseMenu QuitButton", "wait 2");
@@ -83,7 +82,6 @@ public class MenuTests
 		Harness.Start(dir, "--eea");
 		Harness.Do("wait 2", "call ConsentPolicyForm CloseConsentPolicyForm");
 		Assert.Contains("saveConsentStatus(2)", AndroidNativeFunctions.Calls);
-		PlayerPrefs.Save();
 		Harness.Start(dir, "--eea");
 		Harness.Do("wait 2");
 		Assert.False(On("PolicyHolder"));
@@ -115,7 +113,7 @@ public class MenuTests
 		GeneralSettings.points[0] = 65000;
 		GeneralSettings.starsWonInLevel[1] = 2;
 		Harness.Do("wait 3", "call GameControllerMenu LogoHolderStartBtn", "wait 1");
-		LevelsTexts t = Menu.levelsTexts;
+		LevelsTexts t = Controller.levelsTexts;
 		Assert.Equal("Level 1", t.levelLabels[0].text);
 		Assert.Equal("Level 30", t.levelLabels[29].text);
 		Assert.Equal("Points to next star:15,000", t.pointsToNextStars[0].text);
@@ -139,7 +137,7 @@ public class MenuTests
 		GeneralSettings.starsWonInLevel[1] = 1;
 		GeneralSettings.points[1] = 99999;
 		Harness.Do("wait 3");
-		LevelsTexts t = Menu.levelsTexts;
+		LevelsTexts t = Controller.levelsTexts;
 		Assert.Equal("You won all stars", t.pointsToNextStars[0].text);
 		Assert.Equal("Points to next star:1", t.pointsToNextStars[1].text);
 		Assert.Equal("You need 3 stars to unlock this level", t.lockTexts[2].text);
@@ -322,7 +320,7 @@ public class MenuTests
 		Variables.isLevelUnlocked[29] = 1;
 		Harness.Do("call LevelMenu PlayLevel 0", "wait 4", "key Escape", "wait 1", "call PauseMenu QuitButton", "wait 2");
 		CharacterMenu dialog = Object.FindObjectOfType<CharacterMenu>();
-		Assert.True(On("CrosPromoMenu") && On("CharacterMenu") && Menu.crossPromoBackButton.activeSelf);
+		Assert.True(On("CrosPromoMenu") && On("CharacterMenu") && Controller.crossPromoBackButton.activeSelf);
 		Assert.Equal(Enums.CharacterMenuPhases.SHOW_5, dialog.CharacterMenuPhases);
 		Harness.Do("call CharacterMenu SkipText");
 		Assert.StartsWith("Congratulations, you successfully completed the game.", dialog.frameText.text);
