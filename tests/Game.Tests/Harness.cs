@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -17,6 +18,8 @@ static class Harness
 
 	static List<(FieldInfo, object)> Snapshot()
 	{
+		// Numbers as the English texts write them ("15,000"), whatever the machine's culture.
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		var list = new List<(FieldInfo, object)>();
 		foreach (Type t in typeof(GeneralSettings).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
 		{
