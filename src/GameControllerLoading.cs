@@ -84,8 +84,6 @@ public class GameControllerLoading : MonoBehaviour
 		GeneralSettings.europeanEconomicArea = PlayerPrefs.GetInt(GeneralSettings.europeanEconomicAreaString, 0);
 		GeneralSettings.isAdsRemovedInt = PlayerPrefs.GetInt(GeneralSettings.isAdsRemovedString, 0);
 		GeneralSettings.isAdsRemoved = GeneralSettings.isAdsRemovedInt == 1;
-		GeneralSettings.showNotificationsInt = PlayerPrefs.GetInt("showNotifications", 1);
-		GeneralSettings.showNotifications = GeneralSettings.showNotificationsInt == 1;
 		GeneralSettings.isGameRated = PlayerPrefs.GetInt("isGameRated", 1);
 
 		Variables.isFBPageLiked = PlayerPrefs.GetInt("isFBPageLiked", 0);
