@@ -176,7 +176,7 @@ public static class Host
 		return false;
 	}
 
-	// name "text" @x,y — or null for a blank object (no text, no collider, no behaviour of the game).
+	// name "text" [sprite] @x,y — or null for a blank object (no text, sprite, collider or behaviour of the game).
 	static string Describe(GameObject go, List<Camera> cameras)
 	{
 		string s = go.name;
@@ -185,6 +185,12 @@ public static class Host
 		if (text != null && !string.IsNullOrEmpty(text.text))
 		{
 			s += " \"" + text.text.Replace("\n", "\\n") + "\"";
+			blank = false;
+		}
+		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+		if (sprite != null && sprite.sprite != null && !string.IsNullOrEmpty(sprite.sprite.name))
+		{
+			s += " [" + sprite.sprite.name + "]";
 			blank = false;
 		}
 		foreach (Collider2D c in go.GetComponents<Collider2D>())

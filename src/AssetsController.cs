@@ -93,13 +93,23 @@ public class AssetsController : MonoBehaviour
 		return File.Exists(path) ? File.ReadAllText(path) : "false";
 	}
 
-	// level: the level number (1 to 30) for SCENE.
+	// level: the level number (1 to 30) for SCENE. The check runs on this object, which lives through
+	// every scene, so that it ends (and GetCheckingDone comes back) when its caller's scene is left.
 	public IEnumerator CheckAsset(bool load, Enums.TypeOfFilesForDownload type, int level = 0)
+	{
+		yield return StartCoroutine(Check(load, type, level));
+	}
+
+	IEnumerator Check(bool load, Enums.TypeOfFilesForDownload type, int level)
 	{
 		pendingChecks++;
 		while (checking || !versionsRequestDone)
 			yield return null;
 		checking = true;
+
+		// No versions list yet (the server was not reached): ask for it again first.
+		if (versions == null)
+			yield return DownloadVersions();
 
 		string file = string.Format(fileNames[(int)type], level);
 		string path = CachedPath(type, level);

@@ -1,7 +1,7 @@
 /*
  * The level menu: points to each level's next star, which levels are unlocked (the first always,
- * each next one at 3 stars in the one before) with the unlock text on the first locked one, and
- * the play buttons.
+ * each next one at 3 stars in the one before) with the lock text shown on locked ones only and the
+ * unlock text on the first of them, and the play buttons.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +46,8 @@ public class GameControllerMainMenu : MonoBehaviour
 		}
 
 		TextExtender[] lockTexts = gameControllerMenu.levelsTexts.lockTexts;
+		for (int i = 0; i < lockTexts.Length && i < GeneralSettings.numberOfLevels; i++)
+			lockTexts[i].gameObject.SetActive(Variables.isLevelUnlocked[i] != 1);
 		for (int i = 1; i < GeneralSettings.numberOfLevels; i++)
 		{
 			if (Variables.isLevelUnlocked[i] == 1)

@@ -1,6 +1,7 @@
 /*
  * Receives the device's answer after a rewarded video ("RewardVideoCompleted" on the object named
- * "RewardVideoManager") and credits the coins the shop advertises for it.
+ * "RewardVideoManager") and credits the coins the shop advertises for it, or tells the player that
+ * no video could be shown.
  */
 using UnityEngine;
 
@@ -23,9 +24,11 @@ public class RewardVideoManager : MonoBehaviour
 		}
 	}
 
-	// "true" when the video was watched to the end.
+	// "true" when the video was watched to the end; "false" when none could be shown, which the player is told.
 	public void RewardVideoCompleted(string result)
 	{
+		if (result == "false")
+			AndroidNativeFunctions.ShowToast(LanguageManager.VideoNotAvailable);
 		if (result != "true")
 			return;
 

@@ -1,5 +1,6 @@
 // Stand-in for the AndroidNativeFunctions plug-in and the Android device behind it. currentActivity
-// logs every call in Calls as "Method(arg,...)" and answers the few calls that return something.
+// logs every call in Calls as "Method(arg,...)", prints it as "device: Method(arg,...)" and answers
+// the few calls that return something; ShowToast goes the same way.
 // IsEea, InstalledPackages and PackageName are device settings for the host and tests.
 using System;
 using System.Collections.Generic;
@@ -22,6 +23,11 @@ public class AndroidNativeFunctions
 	public static PackageInfo GetAppInfo()
 	{
 		return new PackageInfo { packageName = PackageName };
+	}
+
+	public static void ShowToast(string message)
+	{
+		currentActivity.Call("ShowToast", message);
 	}
 
 	class Device : AndroidJavaObject
@@ -48,6 +54,7 @@ public class AndroidNativeFunctions
 			args = args ?? new object[0];
 			string[] texts = Array.ConvertAll(args, a => a == null ? "null" : a is Delegate ? "runnable" : Convert.ToString(a, CultureInfo.InvariantCulture));
 			Calls.Add(method + "(" + string.Join(",", texts) + ")");
+			Console.Out.WriteLine("device: " + Calls[Calls.Count - 1]);
 			switch (method)
 			{
 				case "runOnUiThread":

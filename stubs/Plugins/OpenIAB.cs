@@ -1,6 +1,7 @@
 // Stand-in for the OpenIAB billing plug-in (OnePF.* and OpenIABEventManager). The stand-in store
 // reports billing supported, the mapped SKUs with a price each and no purchases, refuses every
-// purchase (unpaid) and consumes whatever it is given. Events are raised synchronously.
+// purchase (unpaid; printed as "store: purchase of SKU refused") and consumes whatever it is given.
+// Events are raised synchronously.
 using System;
 using System.Collections.Generic;
 
@@ -105,6 +106,7 @@ namespace OnePF
 
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
+			Console.Out.WriteLine("store: purchase of " + sku + " refused (unpaid)");
 			OpenIABEventManager.RaisePurchaseFailed(6, "Purchase refused: store stand-in is unpaid");
 		}
 

@@ -6,8 +6,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -66,5 +71,90 @@ static class Harness
 	public static GameObject Find(string name)
 	{
 		return StandIn.SceneObjects().FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+	}
+
+	// Frames until done, with real time passing between them for the network (10 s at most).
+	public static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			Thread.Sleep(20);
+			StandIn.Frame();
+		}
+	}
+
+	// stubs/server in the repository (the folder holding Game.sln, above the test binaries).
+	public static string ServerFolder()
+	{
+		DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!File.Exists(Path.Combine(d.FullName, "Game.sln")))
+			d = d.Parent;
+		return Path.Combine(d.FullName, "stubs", "server");
+	}
+}
+
+// An HTTP server on a free loopback port, started by Listen (at once unless told otherwise). It keeps
+// "METHOD /path body" of each request and answers after Delay ms with the file at that path in the
+// folder given (404 when there is none), or with "hello" when there is no folder; it closes itself
+// 20 s after it starts at most.
+sealed class Server : IDisposable
+{
+	readonly HttpListener listener = new HttpListener();
+	readonly List<string> seen = new List<string>();
+	readonly string folder;
+	public readonly string Url;
+	public string[] Seen { get { lock (seen) return seen.ToArray(); } }
+
+	public int Delay;
+
+	public Server(int delay = 0, string folder = null, bool listen = true)
+	{
+		Delay = delay;
+		this.folder = folder;
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		listener.Prefixes.Add(Url);
+		if (listen)
+			Listen();
+	}
+
+	public void Listen()
+	{
+		listener.Start();
+		Task.Run(Serve);
+		Task.Delay(20000).ContinueWith(_ => Dispose());
+	}
+
+	async Task Serve()
+	{
+		while (listener.IsListening)
+		{
+			HttpListenerContext c;
+			try { c = await listener.GetContextAsync(); }
+			catch (Exception) { return; }
+			_ = Task.Run(async () =>
+			{
+				string body = new StreamReader(c.Request.InputStream).ReadToEnd();
+				lock (seen) seen.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " " + body);
+				await Task.Delay(Delay);
+				string file = folder == null ? null : Path.Combine(folder, Uri.UnescapeDataString(c.Request.Url.AbsolutePath.TrimStart('/')));
+				try
+				{
+					if (file != null && !File.Exists(file))
+						c.Response.StatusCode = 404;
+					else
+						c.Response.OutputStream.Write(file == null ? Encoding.UTF8.GetBytes("hello") : File.ReadAllBytes(file));
+					c.Response.Close();
+				}
+				catch (Exception) { }
+			});
+		}
+	}
+
+	public void Dispose()
+	{
+		try { listener.Close(); } catch (Exception) { }
 	}
 }

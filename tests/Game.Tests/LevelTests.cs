@@ -282,6 +282,42 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ADownloadWhoseLevelIsLeftStillEndsAndItsArtIsUsed()
+	{
+		string dir = Harness.NewDataDir();
+		using (var server = new Server(0, Harness.ServerFolder()))
+		{
+			Harness.Start(dir, "--server", server.Url);
+			Harness.Start(dir, "--server", server.Url); // downloads start from the second app start
+			GeneralSettings.isTutorial = Variables.isLevelUnlocked[1] = Variables.isLevelUnlocked[2] = 1;
+			Harness.Do("wait 3", "call GameControllerMenu LogoHolderStartBtn", "wait 2");
+			server.Delay = 3000;
+			// Level 2 asks for level 3's art; the level is left while the server is still answering.
+			Harness.Do("call LevelMenu PlayLevel 1", "wait 3", "call GameController PauseGame", "call PauseMenu QuitButton", "wait 3");
+			Assert.Equal("Menu", StandIn.ActiveScene);
+			Harness.Do("call LevelMenu PlayLevel 2");
+			Harness.Until(() => StandIn.ActiveScene == "Level");
+			Harness.Do("wait 1");
+			Assert.Equal("level3_left", Harness.Find("PictureLeft").GetComponent<SpriteRenderer>().sprite.name);
+		}
+	}
+
+	[Fact]
+	public void AStartWithoutTheServerDownloadsOnceItAnswers()
+	{
+		using (var server = new Server(0, Harness.ServerFolder(), false))
+		{
+			Harness.Start(null, "--server", server.Url);
+			GeneralSettings.isTutorial = Variables.isLevelUnlocked[2] = 1;
+			Harness.Do("wait 3", "call GameControllerMenu LogoHolderStartBtn", "wait 2");
+			server.Listen();
+			Harness.Do("call LevelMenu PlayLevel 2", "wait 3");
+			Assert.Equal("Level", StandIn.ActiveScene);
+			Assert.Equal("level3_left", Harness.Find("PictureLeft").GetComponent<SpriteRenderer>().sprite.name);
+		}
+	}
+
+	[Fact]
 	public void ALevelWhoseArtCannotBeHadLeadsBackToTheMenu()
 	{
 		Harness.Start(null, "--server", "file:///nonexistent/");

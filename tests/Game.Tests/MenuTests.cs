@@ -119,6 +119,8 @@ public class MenuTests
 		Assert.Equal("Points to next star:15,000", t.pointsToNextStars[0].text);
 		Assert.Equal("Points to next star:20,000", t.pointsToNextStars[1].text);
 		Assert.Equal("You need 1 star to unlock this level", t.lockTexts[2].text);
+		Assert.Equal("Locked", t.lockTexts[3].text);
+		Assert.Equal(new[] { false, false, true, true }, t.lockTexts.Take(4).Select(l => l.gameObject.activeSelf));
 		Harness.Do("call LevelMenu PlayLevel 2", "wait 1");
 		Assert.Equal("Menu", StandIn.ActiveScene);
 		Harness.Do("call LevelMenu PlayLevel 0", "wait 1");

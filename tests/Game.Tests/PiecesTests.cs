@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
 using EasyFeedback;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,60 +16,7 @@ public class PiecesTests
 		void Hit(string s) => Seen.Add(s);
 	}
 
-	// Answers "hello" to every request (after delay ms) and keeps "METHOD /path body" of each; closes itself after 20 s at most.
-	sealed class Server : IDisposable
-	{
-		readonly HttpListener listener = new HttpListener();
-		readonly List<string> seen = new List<string>();
-		public readonly string Url;
-		public string[] Seen { get { lock (seen) return seen.ToArray(); } }
-
-		readonly int delay;
-
-		public Server(int delay = 0)
-		{
-			this.delay = delay;
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
-			listener.Prefixes.Add(Url);
-			listener.Start();
-			Task.Run(Serve);
-			Task.Delay(20000).ContinueWith(_ => Dispose());
-		}
-
-		async Task Serve()
-		{
-			while (listener.IsListening)
-			{
-				HttpListenerContext c;
-				try { c = await listener.GetContextAsync(); }
-				catch (Exception) { return; }
-				_ = Task.Run(async () =>
-				{
-					string body = new StreamReader(c.Request.InputStream).ReadToEnd();
-					lock (seen) seen.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " " + body);
-					await Task.Delay(delay);
-					try { c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("hello")); c.Response.Close(); }
-					catch (Exception) { }
-				});
-			}
-		}
-
-		public void Dispose()
-		{
-			try { listener.Close(); } catch (Exception) { }
-		}
-	}
-
 	static MonoBehaviour Runner() => new GameObject("Runner").AddComponent<HiddenObject>();
-
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 100 && !done(); i++)
-			StandIn.Frame();
-	}
 
 	static IEnumerator NextFrame(IEnumerator e)
 	{
@@ -91,13 +34,13 @@ public class PiecesTests
 			string got = null, posted = null;
 			Exception error = new Exception();
 			runner.StartCoroutine(new AsyncWebRequest().Get(server.Url + "page", (r, e) => { got = r.downloadHandler.text; error = e; }));
-			Until(() => got != null);
+			Harness.Until(() => got != null);
 			Assert.Equal("hello", got);
 			Assert.Null(error);
 			var form = new WWWForm();
 			form.AddField("msg", "hi");
 			runner.StartCoroutine(new AsyncWebRequest().Post(server.Url + "send", form, (r, e) => posted = r.downloadHandler.text));
-			Until(() => posted != null);
+			Harness.Until(() => posted != null);
 			Assert.Equal("hello", posted);
 			Assert.Equal(new[] { "GET /page ", "POST /send msg=hi" }, server.Seen);
 		}
@@ -113,7 +56,7 @@ public class PiecesTests
 			var request = new AsyncWebRequest { Timeout = 0.01f };
 			bool finished = false;
 			Runner().StartCoroutine(NextFrame(request.Get(server.Url, (r, e) => finished = true)));
-			Until(() => finished);
+			Harness.Until(() => finished);
 			StandIn.Frame();
 			Assert.Equal(3, server.Seen.Length);
 			Assert.Equal(0, request.Attempts);

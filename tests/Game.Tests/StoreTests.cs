@@ -166,6 +166,7 @@ public class StoreTests
 		Harness.Do("call GameController Hint", "wait 1", "call GameController VideoForCoinsYes true", "wait 1");
 		Assert.Equal(10, GeneralSettings.coins);
 		Assert.Empty(Calls("StartShowVideo"));
+		Assert.Equal(new[] { "ShowToast(Video Not Available)" }, Calls("ShowToast"));
 		Assert.Equal(new[] { "SendVideoEvent(2)" }, Calls("SendVideoEvent"));
 		Assert.True(Variables.startGame);
 	}
