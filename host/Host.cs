@@ -51,13 +51,16 @@ public static class Host
 		StandIn.Frame();
 	}
 
-	// file:// URL of stubs/server/ in the repository (the folder holding Game.sln, above the binaries).
-	static string DefaultServer()
+	// file:// URL of stubs/server/.
+	static string DefaultServer() => new Uri(ServerFolder() + "/").AbsoluteUri;
+
+	// stubs/server in the repository (the folder holding Game.sln, above the binaries).
+	public static string ServerFolder()
 	{
 		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
 			if (File.Exists(Path.Combine(d.FullName, "Game.sln")) || Directory.Exists(Path.Combine(d.FullName, "stubs", "server")))
-				return new Uri(Path.Combine(d.FullName, "stubs", "server") + "/").AbsoluteUri;
-		return "file:///stubs/server/";
+				return Path.Combine(d.FullName, "stubs", "server");
+		return "/stubs/server";
 	}
 
 	// One command, then one frame.

@@ -53,8 +53,9 @@ public class AndroidNativeFunctions
 		{
 			args = args ?? new object[0];
 			string[] texts = Array.ConvertAll(args, a => a == null ? "null" : a is Delegate ? "runnable" : Convert.ToString(a, CultureInfo.InvariantCulture));
-			Calls.Add(method + "(" + string.Join(",", texts) + ")");
-			Console.Out.WriteLine("device: " + Calls[Calls.Count - 1]);
+			string call = method + "(" + string.Join(",", texts) + ")";
+			Calls.Add(call);
+			Console.Out.WriteLine("device: " + call);
 			switch (method)
 			{
 				case "runOnUiThread":

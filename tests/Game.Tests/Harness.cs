@@ -82,15 +82,6 @@ static class Harness
 			StandIn.Frame();
 		}
 	}
-
-	// stubs/server in the repository (the folder holding Game.sln, above the test binaries).
-	public static string ServerFolder()
-	{
-		DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(d.FullName, "Game.sln")))
-			d = d.Parent;
-		return Path.Combine(d.FullName, "stubs", "server");
-	}
 }
 
 // An HTTP server on a free loopback port, started by Listen (at once unless told otherwise). It keeps

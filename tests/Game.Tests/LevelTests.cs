@@ -285,7 +285,7 @@ public class LevelTests
 	public void ADownloadWhoseLevelIsLeftStillEndsAndItsArtIsUsed()
 	{
 		string dir = Harness.NewDataDir();
-		using (var server = new Server(0, Harness.ServerFolder()))
+		using (var server = new Server(0, Host.ServerFolder()))
 		{
 			Harness.Start(dir, "--server", server.Url);
 			Harness.Start(dir, "--server", server.Url); // downloads start from the second app start
@@ -305,7 +305,7 @@ public class LevelTests
 	[Fact]
 	public void AStartWithoutTheServerDownloadsOnceItAnswers()
 	{
-		using (var server = new Server(0, Harness.ServerFolder(), false))
+		using (var server = new Server(0, Host.ServerFolder(), false))
 		{
 			Harness.Start(null, "--server", server.Url);
 			GeneralSettings.isTutorial = Variables.isLevelUnlocked[2] = 1;
