@@ -23,6 +23,7 @@ public class GameControllerBaseClass : MonoBehaviour
    public Bingo bingos;
 
    GameObject assetController;
+   Coroutine waitForAnimation;
 
    public GameObject[] hiddenObjectsInThisGame;
 
@@ -186,11 +187,14 @@ public class GameControllerBaseClass : MonoBehaviour
       Variables.startGame = false;
       Variables.pauseOn = true;
 
-      StartCoroutine(WaitForAnimation(menus.pauseMenu.GetComponent<Animator>()));
+      waitForAnimation = StartCoroutine(WaitForAnimation(menus.pauseMenu.GetComponent<Animator>()));
    }
 
    public void ResumeGame()
    {
+      if (waitForAnimation != null)
+         StopCoroutine(waitForAnimation);
+
       SoundManager.Instance.BackgroundMenuMusicStop();
       SoundManager.Instance.BackgroundMusicPlay();
       SoundManager.Instance.SoundClickPlay();

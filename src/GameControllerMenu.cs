@@ -635,7 +635,7 @@ public class GameControllerMenu : MonoBehaviour, INetworkInformationsObserver {
 		}
 
 		if (GeneralSettings.chosenCrossPromoGames != null) {
-			for (int k = 0, l = chousenGames.Count; k < l; k++) {
+			for (int k = 0, l = Mathf.Min (chousenGames.Count, GeneralSettings.chosenCrossPromoGames.Length); k < l; k++) {
 				chousenGames [k] = GeneralSettings.chosenCrossPromoGames [k];
 			}
 		} else {
@@ -646,7 +646,7 @@ public class GameControllerMenu : MonoBehaviour, INetworkInformationsObserver {
 		}
 
 		if (bundle && !string.IsNullOrEmpty (asset)) {
-			for (int k = 0, l = exitCrossPromo.crossPromoGameImages.Length; k < l; k++) {
+			for (int k = 0, l = Mathf.Min (exitCrossPromo.crossPromoGameImages.Length, chousenGames.Count); k < l; k++) {
 				string url = (string)games [gameString] [chousenGames [k]] [gameIconLinkString];
 				string ccp = Path.GetFileName (url).Replace (".png", string.Empty);
 

@@ -37,6 +37,8 @@ public class GameControllerTutorial : MonoBehaviour
 
         [HideInInspector] public int numberOfHiddenObjects;
 
+        private Coroutine waitForAnimation;
+
         #endregion
 
         #region GameObjects
@@ -178,11 +180,16 @@ public class GameControllerTutorial : MonoBehaviour
             Variables.startGame = false;
             Variables.pauseOn = true;
 
-            StartCoroutine(WaitForAnimation(menus.pauseMenu.GetComponent<Animator>()));
+            waitForAnimation = StartCoroutine(WaitForAnimation(menus.pauseMenu.GetComponent<Animator>()));
         }
 
         public void ResumeGame()
         {
+            if (waitForAnimation != null)
+            {
+                StopCoroutine(waitForAnimation);
+            }
+
             menuManager.EnableObject(menus.gamePlayMenu);
 
             menuManager.CloseMenu(menus.pauseMenu);
@@ -422,7 +429,7 @@ public class GameControllerTutorial : MonoBehaviour
                     return;
                 }
 
-                hints.hintOn = false;
+                hints.hintOn = true;
 
                 Transform pivot = hiddenObjectsInThisGame[1].transform.Find("AnimationHolder/Pivot");
 
@@ -468,7 +475,7 @@ public class GameControllerTutorial : MonoBehaviour
                             return;
                         }
 
-                        hints.hintOn = false;
+                        hints.hintOn = true;
 
                         Transform pivot = getHiddenObjectsParent.transform.GetChild(i).transform.Find("AnimationHolder/Pivot");
 

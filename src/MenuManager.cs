@@ -35,7 +35,7 @@ public class MenuManager : MonoBehaviour {
 		if( gameObject != null ) {
 			if( !gameObject.activeSelf ) {
 				gameObject.SetActive(true);
-				if( gameObject.name.Equals("GameplayMenu") ) {
+				if( gameObject.name.Equals("GameplayMenu") && background != null ) {
 					background.GetComponent<Menu>().IsOpen = false;
 				}
 			}

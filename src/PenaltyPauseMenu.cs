@@ -1,5 +1,5 @@
 /*
- * Runs a five-second penalty pause. When the object is first enabled, it silences the ticking
+ * Runs a five-second penalty pause. Each time the object is enabled, it silences the ticking
  * clock and swaps to menu music. It then clears the game and pause flags and sets the penalty
  * flag. After that, each frame counts down on screen until the digits give way to the continue
  * button.
@@ -15,7 +15,7 @@ public class PenaltyPauseMenu : MonoBehaviour
     public GameObject penaltyContinueButton;
     public GameObject numbers;
     public Text timeForPenaltyText;
-    void Start()
+    void OnEnable()
     {
         if (SoundManager.Instance.soundClock.isPlaying)
         {

@@ -41,7 +41,7 @@ public class TutorialFocusScript : MonoBehaviour
         {
             yield return null;
             float smoothFactor = 100f;
-            transform.position = Vector3.MoveTowards(transform.position, gameController.hiddenObjectsInThisGame[0].transform.position, Time.deltaTime * smoothFactor);
+            transform.position = Vector3.MoveTowards(transform.position, pivotPosition, Time.deltaTime * smoothFactor);
 
         }
         GetComponent<Animator>().SetTrigger(cutoutCircleAnimateIn2StateHash);

@@ -21,14 +21,14 @@ namespace EasyFeedback
 		public IEnumerator Post(string uri, WWWForm data, Action<UnityWebRequest, Exception> onFinished = null)
 		{
 			Request = UnityWebRequest.Post(uri, data);
-			yield return sendRequest();
+			yield return sendRequest(() => UnityWebRequest.Post(uri, data));
 			if (onFinished != null) onFinished(Request, UploadException);
 		}
 
 		public IEnumerator Get(string uri, Action<UnityWebRequest, Exception> onFinished = null)
 		{
 			Request = UnityWebRequest.Get(uri);
-			yield return sendRequest();
+			yield return sendRequest(() => UnityWebRequest.Get(uri));
 			if (onFinished != null) onFinished(Request, UploadException);
 		}
 
@@ -36,12 +36,13 @@ namespace EasyFeedback
 		/// Attempts is counted down and not reset here, so with the defaults one instance sends at
 		/// most three times and waits up to about 45 seconds in all.
 		/// </summary>
-		private IEnumerator sendRequest()
+		private IEnumerator sendRequest(Func<UnityWebRequest> newRequest)
 		{
+			AsyncOperation op = null;
 			while (Attempts > 0)
 			{
+				if (op != null) Request = newRequest();
 				Attempts--;
-				AsyncOperation op = null;
 				try { op = Request.Send(); }
 				catch (Exception e)
 				{

@@ -288,8 +288,8 @@ namespace UnityEngine.Networking
 			=> new UnityWebRequest(uri, "POST") { form = formData, downloadHandler = new DownloadHandlerBuffer() };
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
-			// A finished request can't be sent again; one still waiting is sent anew (its first answer dropped).
-			if (finished) throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
+			// A request can be sent once only, as in the engine.
+			if (task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again.");
 			sentFrame = Engine.frame;
 			settled = false;
 			task = Task.Run(Fetch);

@@ -52,6 +52,9 @@ public class LevelTests
 		Harness.Do("call GameController ResumeGame", "wait 1", "tap 428 252");
 		Assert.Equal("4", Text("Score"));
 		Assert.Null(Harness.Find("PenaltyPauseMenu"));
+		Harness.Do("tap 600 400", "tap 600 400", "tap 600 400", "tap 600 400", "tap 600 400", "wait 1.5");
+		Assert.Equal("3", Text("TimeForPenalty"));
+		Assert.Null(Harness.Find("PenaltyContinueButton"));
 		Assert.Empty(StandIn.Errors);
 	}
 
@@ -136,6 +139,10 @@ public class LevelTests
 		Assert.NotNull(Harness.Find("PauseMenu"));
 		Harness.Do("key Escape", "wait 1", "tap 464 576");
 		Assert.Equal((true, "2"), (Variables.startGame, Text("Score")));
+		// A closing clip that ends before it hides the menu; the game is resumed before the menu has opened.
+		StandIn.SetStateLength(Harness.Find("GameController").GetComponent<GameControllerBaseClass>().menus.pauseMenu.GetComponent<Animator>(), 0.4f);
+		Harness.Do("call GameController PauseGame", "wait 0.2", "call GameController ResumeGame", "wait 1", "tap 104 180");
+		Assert.Equal((true, "3"), (Variables.startGame, Text("Score")));
 		Harness.Do("call GameController PauseGame", "wait 1", "call PauseMenu QuitButton");
 		Assert.Equal("Loading", StandIn.ActiveScene);
 		Harness.Do("wait 2");
@@ -230,7 +237,13 @@ public class LevelTests
 		Assert.Equal(LanguageManager.tutorialSentenceDefaultFTD, Text("FrameText"));
 		Harness.Do("call TutorialMenu PlayFocusBtn", "tap 600 400", "wait 0.5");
 		Assert.Equal("2", Text("Score"));
-		Harness.Do("tap 104 180", "wait 0.5", "tap 428 252", "wait 0.5", "tap 1176 108", "wait 21");
+		StandIn.SetStateLength(Harness.Find("GameController").GetComponent<GameControllerTutorial>().menus.pauseMenu.GetComponent<Animator>(), 0.4f);
+		Harness.Do("call GameController PauseGame", "wait 0.2", "call GameController ResumeGame", "wait 1");
+		Assert.True(Variables.startGame);
+		Harness.Do("tap 104 180", "wait 0.5", "call GameController Hint", "call GameController Hint");
+		Assert.Equal(("4", false), (Text("Score"), Enabled("Object_4")));
+		Assert.True(Enabled("Object_5"));
+		Harness.Do("tap 1176 108", "wait 21");
 		Assert.NotNull(Harness.Find("BtnContinue"));
 		Harness.Do("call HighScoreMenu ContinueBtn");
 		Assert.Equal((1, 1, "Loading"), (GeneralSettings.isTutorial, PlayerPrefs.GetInt("isTutorial"), StandIn.ActiveScene));
@@ -249,12 +262,14 @@ public class LevelTests
 		GameControllerTutorial gc = Harness.Find("GameController").GetComponent<GameControllerTutorial>();
 		foreach (GameObject o in gc.hiddenObjectsInThisGame)
 			o.GetComponent<Collider2D>().enabled = false;
+		Transform pivot = gc.hiddenObjectsInThisGame[0].transform.Find("AnimationHolder/Pivot");
+		pivot.position += new Vector3(2, 0, 0);
 		Harness.Do("call TutorialFocus StartMoveFocusToObject", "wait 1.5");
 		Assert.True(Enabled("TutorialFocus"));
 		Assert.Null(Harness.Find("TapHand"));
 		Harness.Do("wait 2");
 		Transform focus = Harness.Find("TutorialFocus").transform;
-		Assert.True(Vector3.Distance(focus.position, gc.hiddenObjectsInThisGame[0].transform.position) <= 1);
+		Assert.True(Vector3.Distance(focus.position, pivot.position) <= 1);
 		Assert.All(gc.hiddenObjectsInThisGame, o => Assert.True(o.GetComponent<Collider2D>().enabled));
 		Assert.False(Enabled("TutorialFocus"));
 		Assert.Equal(focus.Find("positionForTapHand").position, Harness.Find("TapHand").transform.position);
