@@ -65,9 +65,9 @@ public class GameControllerBaseClass : MonoBehaviour
       GameObject toInstantiate = AssetsController.Instance.bundleForSceneHolders.LoadAllAssets<GameObject>().ToList()
          .Find(x => x.name.Contains("SceneHolder"));
 
-      GameObject obj = Instantiate(toInstantiate, Vector3.zero, Quaternion.identity) as GameObject;
+      GameObject sceneHolder = Instantiate(toInstantiate, Vector3.zero, Quaternion.identity);
 
-      GameObject[] bundlesHiddenObjects = obj.GetComponent<BundleImporter>().hiddenObjectsInThisGame;
+      GameObject[] bundlesHiddenObjects = sceneHolder.GetComponent<BundleImporter>().hiddenObjectsInThisGame;
       hiddenObjectsInThisGame = new GameObject[bundlesHiddenObjects.Length];
 
       for (int i = 0; i < bundlesHiddenObjects.Length; i++)
@@ -75,7 +75,7 @@ public class GameControllerBaseClass : MonoBehaviour
          hiddenObjectsInThisGame[i] = bundlesHiddenObjects[i];
       }
 
-      game = obj.gameObject;
+      game = sceneHolder;
 
       GameObject Game_X = GameObject.Find("Game_X");
       Game_X.GetComponent<LevelXGameXBaseClass>().gameController = this;
@@ -331,7 +331,6 @@ public class GameControllerBaseClass : MonoBehaviour
    {
       isWrongAnswer = true;
       timerForWrongAnswers = 2.0f;
-      Vector3 v = Vector3.one;
 
       if (timerForWrongAnswers >= 0)
          numberOfWrongAnswers++;
@@ -355,7 +354,7 @@ public class GameControllerBaseClass : MonoBehaviour
 
       go.transform.position = new Vector3(ray.origin.x, ray.origin.y, 20);
       go.transform.rotation = this.transform.rotation;
-      go.transform.localScale = v;
+      go.transform.localScale = Vector3.one;
       go.SetActive(true);
 
       SoundManager.Instance.SoundWrongPlay();
@@ -419,7 +418,6 @@ public class GameControllerBaseClass : MonoBehaviour
             hints.lostCoinsAnimator.Play(HintClass.lostCoinsState, -1, 0);
             HintTheObject();
 
-            int hints1;
             int dayInMonth = PlayerPrefs.GetInt("dayInMonth", 0);
             if (dayInMonth != System.DateTime.Now.Day)
             {
@@ -428,8 +426,7 @@ public class GameControllerBaseClass : MonoBehaviour
             }
             else
             {
-               hints1 = SendHintEvent(PlayerPrefs.GetInt(GeneralSettings.hintsString, 1));
-               PlayerPrefs.SetInt(GeneralSettings.hintsString, hints1);
+               PlayerPrefs.SetInt(GeneralSettings.hintsString, SendHintEvent(PlayerPrefs.GetInt(GeneralSettings.hintsString, 1)));
             }
             PlayerPrefs.Save();
          }

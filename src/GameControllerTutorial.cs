@@ -97,33 +97,33 @@ public class GameControllerTutorial : MonoBehaviour
             AssetsController.Instance.bundleForSceneHolders =
                 AssetBundle.LoadFromFile("jar:file://" + Application.dataPath + "!/assets/" + "SceneHolder1.unity3d");
 
-            var temp = AssetsController.Instance.bundleForSceneHolders.LoadAllAssets<GameObject>().ToList()
+            var toInstantiate = AssetsController.Instance.bundleForSceneHolders.LoadAllAssets<GameObject>().ToList()
                 .Find(x => x.name.Contains("SceneHolder"));
 
-            var sh = Instantiate(temp, Vector3.zero, Quaternion.identity);
-            var hiddenObjectsInCurrentLevelWhoHase = sh.transform.GetComponentsInChildren<HiddenObject>();
+            var sceneHolder = Instantiate(toInstantiate, Vector3.zero, Quaternion.identity);
+            var hiddenObjectsInSceneHolder = sceneHolder.transform.GetComponentsInChildren<HiddenObject>();
             hiddenObjectsInThisGame = new GameObject[objectNumbers.Length];
 
             for (var i = 0; i < objectNumbers.Length; i++)
             {
-                hiddenObjectsInThisGame[i] = hiddenObjectsInCurrentLevelWhoHase.ToList()
+                hiddenObjectsInThisGame[i] = hiddenObjectsInSceneHolder.ToList()
                     .Find(x => x.name.Equals("Object_" + objectNumbers[i])).gameObject;
             }
 
 
-            game = sh.gameObject;
+            game = sceneHolder;
 
 
-            var componentAttached = GameObject.Find("Game_X");
+            var gameX = GameObject.Find("Game_X");
 
             
-            DestroyImmediate(componentAttached.GetComponent<LevelXGameXBaseClass>());
+            DestroyImmediate(gameX.GetComponent<LevelXGameXBaseClass>());
 
-            componentAttached.AddComponent<TutorialGame>();
+            gameX.AddComponent<TutorialGame>();
 
-            componentAttached.GetComponent<TutorialGame>().gameController = this;
+            gameX.GetComponent<TutorialGame>().gameController = this;
 
-            componentAttached.GetComponent<TutorialGame>().highScoreScript =
+            gameX.GetComponent<TutorialGame>().highScoreScript =
                 GameObject.FindGameObjectWithTag("Canvas").transform.Find("HighScoreMenu").GetComponent<HighScoreMenu>();
         }
 
@@ -309,7 +309,7 @@ public class GameControllerTutorial : MonoBehaviour
             {
                 #region 3/9 part of the combo fill
 
-                combos.comboFull.fillAmount -= 0.33333334f * Time.deltaTime;
+                combos.comboFull.fillAmount -= (1f / 3) * Time.deltaTime;
 
                 if (combos.comboFull.fillAmount <= 0)
                 {
@@ -323,7 +323,7 @@ public class GameControllerTutorial : MonoBehaviour
                 #region 3/9 part of the combo fill
 
                 combos.combo2x = false;
-                combos.comboFull.fillAmount -= 0.33333334f * Time.deltaTime;
+                combos.comboFull.fillAmount -= (1f / 3) * Time.deltaTime;
 
                 if (combos.comboFull.fillAmount <= 0)
                 {
@@ -337,7 +337,7 @@ public class GameControllerTutorial : MonoBehaviour
                 #region 3/9 part of the combo fill
 
                 combos.combo2x = combos.combo3x = false;
-                combos.comboFull.fillAmount -= 0.33333334f * Time.deltaTime;
+                combos.comboFull.fillAmount -= (1f / 3) * Time.deltaTime;
 
                 if (combos.comboFull.fillAmount <= 0)
                 {
@@ -351,7 +351,7 @@ public class GameControllerTutorial : MonoBehaviour
                 #region 3/9 part of the combo fill
 
                 combos.combo2x = combos.combo3x = combos.combo4x = false;
-                combos.comboFull.fillAmount -= 0.33333334f * Time.deltaTime;
+                combos.comboFull.fillAmount -= (1f / 3) * Time.deltaTime;
 
                 if (combos.comboFull.fillAmount <= 0)
                 {
@@ -365,7 +365,7 @@ public class GameControllerTutorial : MonoBehaviour
                 #region 3/9 part of the combo fill
 
                 combos.combo2x = combos.combo3x = combos.combo4x = combos.combo5x = false;
-                combos.comboFull.fillAmount -= 0.33333334f * Time.deltaTime;
+                combos.comboFull.fillAmount -= (1f / 3) * Time.deltaTime;
 
                 if (combos.comboFull.fillAmount <= 0)
                 {
@@ -460,14 +460,14 @@ public class GameControllerTutorial : MonoBehaviour
 
         void HintTheObject()
         {
-            var getHiddenObjectsParent = GameObject.FindGameObjectWithTag("HiddenObjects");
+            var hiddenObjectsParent = GameObject.FindGameObjectWithTag("HiddenObjects");
 
-            if (getHiddenObjectsParent != null)
+            if (hiddenObjectsParent != null)
             {
-                int number = getHiddenObjectsParent.transform.childCount;
+                int number = hiddenObjectsParent.transform.childCount;
                 for (int i = 0; i < number; i++)
                 {
-                    if (getHiddenObjectsParent.transform.GetChild(i).GetComponent<Collider2D>().enabled)
+                    if (hiddenObjectsParent.transform.GetChild(i).GetComponent<Collider2D>().enabled)
                     {
                         var hintObjects = HintObjectPooler.instance.GetPooledObjects();
                         if (hintObjects == null)
@@ -477,13 +477,13 @@ public class GameControllerTutorial : MonoBehaviour
 
                         hints.hintOn = true;
 
-                        Transform pivot = getHiddenObjectsParent.transform.GetChild(i).transform.Find("AnimationHolder/Pivot");
+                        Transform pivot = hiddenObjectsParent.transform.GetChild(i).Find("AnimationHolder/Pivot");
 
                         for (var j = 0; j < hintObjects.Count; j++)
                         {
-                            hintObjects[j].transform.position = pivot != null ?  pivot.position : getHiddenObjectsParent.transform.GetChild(i).transform.position;
+                            hintObjects[j].transform.position = pivot != null ?  pivot.position : hiddenObjectsParent.transform.GetChild(i).position;
                             hintObjects[j].transform.rotation =
-                            getHiddenObjectsParent.transform.GetChild(i).transform.rotation;
+                            hiddenObjectsParent.transform.GetChild(i).rotation;
                             hintObjects[j].SetActive(true);
                         }
 
@@ -491,7 +491,7 @@ public class GameControllerTutorial : MonoBehaviour
 
                         ftdElementsTutorial.scoreText.text = numberOfHiddenObjects.ToString();
 
-                        getHiddenObjectsParent.transform.GetChild(i).GetComponent<Collider2D>().enabled = false;
+                        hiddenObjectsParent.transform.GetChild(i).GetComponent<Collider2D>().enabled = false;
                         break;
                     }
                 }
@@ -536,11 +536,11 @@ public class GameControllerTutorial : MonoBehaviour
 
         void EnableBtnHint()
         {
-            this.hints.btnHint.interactable = true;
+            hints.btnHint.interactable = true;
         }
         void DisableBtnHint()
         {
-            this.hints.btnHint.interactable = false;
+            hints.btnHint.interactable = false;
         }
 
         #endregion
