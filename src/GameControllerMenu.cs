@@ -593,7 +593,7 @@ public class GameControllerMenu : MonoBehaviour, INetworkInformationsObserver {
 
 		if (bundle && !string.IsNullOrEmpty (asset)) {
 			string url = string.Empty;
-			string cp = string.Empty;
+			string iconName = string.Empty;
 
 			if (AndroidNativeFunctions.GetAppInfo().packageName.Equals((string)games[gameString][1][packageNameString])) {
 				random = 0;
@@ -604,8 +604,8 @@ public class GameControllerMenu : MonoBehaviour, INetworkInformationsObserver {
 			startCrossPromoChosenGame = (string)games [gameString] [random] [packageNameString];
 			startCrossPromo.crossPromoGameName.Set((string)games[gameString][random][gameTitleString][LanguageManager.choosenLanguage.Replace("_", string.Empty)]);
 			url = (string)games [gameString] [random] [gameIconLinkString];
-			cp = Path.GetFileName (url).Replace (".png", string.Empty);
-			startCrossPromo.crossPromoGameImage.texture = bundle.LoadAsset (cp, typeof(Texture2D)) as Texture2D;
+			iconName = Path.GetFileName (url).Replace (".png", string.Empty);
+			startCrossPromo.crossPromoGameImage.texture = bundle.LoadAsset (iconName, typeof(Texture2D)) as Texture2D;
 			startCrossPromo.crossPromoAnimator.Play (crossPromoStateHash, -1, 0f);
 			isCrossShown = Variables.isCrossPromoVisible = true;
 		}
@@ -648,9 +648,9 @@ public class GameControllerMenu : MonoBehaviour, INetworkInformationsObserver {
 		if (bundle && !string.IsNullOrEmpty (asset)) {
 			for (int k = 0, l = Mathf.Min (exitCrossPromo.crossPromoGameImages.Length, chousenGames.Count); k < l; k++) {
 				string url = (string)games [gameString] [chousenGames [k]] [gameIconLinkString];
-				string ccp = Path.GetFileName (url).Replace (".png", string.Empty);
+				string iconName = Path.GetFileName (url).Replace (".png", string.Empty);
 
-				exitCrossPromo.crossPromoGameImages [k].texture = bundle.LoadAsset (ccp, typeof(Texture2D)) as Texture2D;
+				exitCrossPromo.crossPromoGameImages [k].texture = bundle.LoadAsset (iconName, typeof(Texture2D)) as Texture2D;
 				exitCrossPromo.crossPromoGameNames [k].Set ((string)games [gameString] [chousenGames [k]] [gameTitleString] [LanguageManager.choosenLanguage.Replace ("_", string.Empty)]);
 				LanguageManager.Instance.chosenGamesNames [k] = (string)games [gameString] [chousenGames [k]] [gameTitleString] [LanguageManager.choosenLanguage.Replace ("_", string.Empty)];
 				chosenGamesLinkString.Add ((string)games [gameString] [chousenGames [k]] [packageNameString]);

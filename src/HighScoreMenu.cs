@@ -59,11 +59,11 @@ public class HighScoreMenu : MonoBehaviour {
   }
 
 	void Start() {
-		StartCoroutine(HisghScoreMenuStart(gameObject));
+		StartCoroutine(HighScoreMenuStart(gameObject));
 	}
 
   // 스테이지 결과 창 상황 설정
-	IEnumerator HisghScoreMenuStart(GameObject highScoreMenu) {
+	IEnumerator HighScoreMenuStart(GameObject highScoreMenu) {
 		while( !highScoreMenu.activeSelf ) { yield return null; } //Wait
 
 		SoundManager.Instance.BackgroundMusicStop();

@@ -97,8 +97,8 @@ public class SetInAppPricesToButtons : MonoBehaviour
             {
                 // Level scenes need an object tagged GameController that carries a
                 // GameControllerBaseClass. The game is resumed instead of opening a menu.
-                GameControllerBaseClass gmcontrl = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerBaseClass>();
-                gmcontrl.ResumeGame();
+                GameControllerBaseClass gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerBaseClass>();
+                gameController.ResumeGame();
             }
         }
         else
@@ -112,8 +112,8 @@ public class SetInAppPricesToButtons : MonoBehaviour
             }
             else if (sceneName.Contains("Level")) //scene is level scene
             {
-                GameControllerBaseClass gmcontrl = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerBaseClass>();
-                parentGO.GetComponent<MenuManager>().ShowMenu(gmcontrl.menus.videoForCoinsMenu);
+                GameControllerBaseClass gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameControllerBaseClass>();
+                parentGO.GetComponent<MenuManager>().ShowMenu(gameController.menus.videoForCoinsMenu);
             }
         }
 
