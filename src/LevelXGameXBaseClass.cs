@@ -92,7 +92,7 @@ public class LevelXGameXBaseClass : MonoBehaviour
 
 		if (SoundManager.Instance.soundOnOff == 1)
 		{
-			AudioSource own = hiddenObject.GetComponentInChildren(typeof(AudioSource)) as AudioSource;
+			AudioSource own = hiddenObject.GetComponentInChildren<AudioSource>();
 			if (own != null)
 				own.Play();
 			else

@@ -92,7 +92,7 @@ public class MenuManager : MonoBehaviour {
 		}
 
 
-		menu.gameObject.SetActive(true);
+		menu.SetActive(true);
 		CurrentMenu = menu.GetComponent<Menu>();
 		if( CurrentMenu != null ) {
 			CurrentMenu.IsOpen = true;
@@ -100,7 +100,7 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	public void ShowMenuWithoutClosePreviousMenu(GameObject menu) {
-		menu.gameObject.SetActive(true);
+		menu.SetActive(true);
 		CurrentMenu = menu.GetComponent<Menu>();
 		CurrentMenu.IsOpen = true;
 	}
@@ -109,14 +109,14 @@ public class MenuManager : MonoBehaviour {
 		if( CurrentMenu != null ) {
 			CurrentMenu.IsOpen = false;
 		}
-		menu.gameObject.SetActive(true);
+		menu.SetActive(true);
 		CurrentMenu = menu.GetComponent<Menu>();
 		CurrentMenu.IsOpen = true;
 		SoundManager.Instance.SoundClickPlay();
 	}
 
 	public void ShowMenuWithoutAnimator(GameObject menu) {
-		menu.gameObject.SetActive(true);
+		menu.SetActive(true);
 	}
 
 	public void CloseMenu(GameObject menu) {

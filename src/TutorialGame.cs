@@ -47,7 +47,7 @@ public class TutorialGame : MonoBehaviour
 
     void RemoveObjectFromScreen()
     {
-        for(int i=0;i<5;i++)
+        for(int i=0;i<(int)Enums.NumberOfHiddenObjectsInGame.HO_GAME_TUTORIAL;i++)
         {
             gameController.hiddenObjectsInThisGame[i].GetComponent<Collider2D>().enabled = true;
             int randomNumber = Random.Range(8, 10);
@@ -90,7 +90,7 @@ public class TutorialGame : MonoBehaviour
 
     void Win()
     {
-        if (gameController.numberOfHiddenObjects == 5)
+        if (gameController.numberOfHiddenObjects == (int)Enums.NumberOfHiddenObjectsInGame.HO_GAME_TUTORIAL)
         {
                 SetWinParameters();
         }
@@ -181,13 +181,13 @@ public class TutorialGame : MonoBehaviour
                 gameController.FillCombo();
                 if (SoundManager.Instance.soundOnOff == 1)
                 {
-                    if (result.gameObject.GetComponentInChildren(typeof(AudioSource)) == null)
+                    if (result.GetComponentInChildren<AudioSource>() == null)
                     {
                         SoundManager.Instance.SoundCorrectPlay();
                     }
                     else
                     {
-                        (result.gameObject.GetComponentInChildren(typeof(AudioSource)) as AudioSource).Play();
+                        result.GetComponentInChildren<AudioSource>().Play();
                     }
                 }
 
